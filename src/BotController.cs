@@ -1,5 +1,4 @@
 using UnityEngine;
-using TexturePacker_Loader;
 using System;
 
 /// <summary>
@@ -310,8 +309,8 @@ public class BotController : Bot
 
     void Update()
     {
-        // While the game is not in the WORK state, everything stops, including the death timer.
-        if (gm.gameState != GameManager.WORK)
+        // While the game is not in the Play state, everything stops, including the death timer.
+        if (gm.gameState != GameManager.GameState.Play)
             return;
 
         // Once dead, the only thing that happens is the countdown; the reward block below is

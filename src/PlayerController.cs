@@ -640,7 +640,7 @@ public class PlayerController : MonoBehaviour {
 			
 		// Stats, animation, prompts and quest checks pause outside the playing state, but movement
 		// is gated separately in FixedUpdate.
-		if (gm.gameState == GameState.playing)
+		if (gm.gameState == GameManager.GameState.Play)
 		{
 			UpdateStats();
 			AnimUpdate();
@@ -892,7 +892,7 @@ public class PlayerController : MonoBehaviour {
 	/// Movement runs in the physics step because MovePlayer scales by Time.fixedDeltaTime.
 	/// </summary>
 	public void FixedUpdate() {
-		if (gm.gameState == GameState.playing) {
+		if (gm.gameState == GameManager.GameState.Play) {
 			UpdateMovement ();
 		}
 	}
