@@ -607,6 +607,11 @@ public class BotController : Bot
                 anim.Play("death");
                 plc.SoundPlay("big_animal_dei");
             }
+            else if (this.gameObject.CompareTag("Wizard"))
+            {
+                if (plc.task_aux.correct_zone)
+                    plc.currentMages++;
+            }
             else if(botType == HORSE)
             {
                 gm.playerInfo.XP+=50;

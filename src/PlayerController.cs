@@ -587,11 +587,11 @@ public class PlayerController : MonoBehaviour {
 		// Integer percent: with a maximum of 100, 25 health counts as low and 26 does not.
 		if (healthCurrent * 100 / healthMax <= 25)
 		{
+			inHp.SetBool("LOW", hpCheck > healthCurrent);
 			if (hpCheck > healthCurrent)
 			{
 				hpCheck = healthCurrent;
 			}
-			inHp.SetBool("LOW", hpCheck > healthCurrent);
 		}
 		else
 		{
