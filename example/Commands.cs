@@ -195,8 +195,8 @@ public static class Commands
 			return o == null ? "none" : o.name;
 		if (v is Array a)
 			return "[" + string.Join(", ", a.Cast<object>().Select(Value)) + "]";
-		if (v != null && v.GetType().IsNested)
-			return "{" + string.Join(", ", v.GetType().GetFields().Select(f => f.Name + " = " + Value(f.GetValue(v)))) + "}";
+		if (v != null && v.GetType().IsNested && !v.GetType().IsEnum)
+			return "{" + string.Join(", ", v.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public).Select(f => f.Name + " = " + Value(f.GetValue(v)))) + "}";
 		return v == null ? "none" : Convert.ToString(v, CultureInfo.InvariantCulture);
 	}
 }
