@@ -162,8 +162,8 @@ public static class Commands
 		string F(float f) => f.ToString("0.00", CultureInfo.InvariantCulture);
 		string Stat(string n, int cur, int max, Image bar, Animator low) => n + " " + cur + "/" + max + " (bar " + F(bar.fillAmount) + (low.GetBool("LOW") ? ", LOW" : "") + ")";
 		string screens = string.Join(", ", new[] { gm.screenGame, gm.screenPause, gm.screenWin, gm.screenLose, gm.totObj.gameObject }.Where(s => s.activeSelf).Select(s => s.name));
-		string near = string.Join("; ", Engine.Live().Where(g => g.transform.parent == null && g != pl.gameObject && new[] { "Animal", "Wizard", "food", "water", "ally", "neutral" }.Contains(g.tag))
-			.Select(g => (g, d: Vector3.Distance(g.transform.position, pl.position))).Where(t => t.d < 40).OrderBy(t => t.d).Take(8)
+		string near = string.Join("; ", Engine.Live().Where(g => g != pl.gameObject && new[] { "Animal", "Wizard", "food", "water", "ally", "neutral" }.Contains(g.tag))
+			.Select(g => (g, d: Vector3.Distance(g.transform.position, pl.position))).Where(t => t.d < 70).OrderBy(t => t.d).Take(10)
 			.Select(t => t.g.name + " " + F(t.d) + (t.g.GetComponent<BotController>() is BotController b ? " health " + b.healthCurrent + (b.agressive ? " hostile" : "") : "")));
 		return "scene game, state " + gm.gameState + ", " + (gm.playerInfo.GameMode == 0 ? "campaign level " + gm.playerInfo.LevelCurrent : "survival") + ", finished " + gm.playerInfo.LevelEnded
 			+ "\n" + Stat("health", pc.healthCurrent, pc.healthMax, pc.barHealth, pc.inHp) + ", " + Stat("energy", pc.energyCurrent, pc.energyMax, pc.barEnergy, pc.ibEn)

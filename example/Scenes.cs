@@ -203,16 +203,18 @@ public static class Scenes
 		SpawnBotInit spawns = Add<SpawnBotInit>("Spawns", null);
 		spawns.dist = 150 * 150;
 		spawns.step = 2;
-		foreach (float[] p in new[] { new[] { 50f, 0 }, new[] { -50f, 0 }, new[] { 0f, 50 }, new[] { 0f, -50 }, new[] { 35f, 35 }, new[] { -35f, 35 }, new[] { 35f, -35 }, new[] { -35f, -35 } })
+		foreach (float[] p in new[] { new[] { 50f, 0 }, new[] { -50f, 0 }, new[] { 0f, 50 }, new[] { 0f, -50 }, new[] { 35f, 35 }, new[] { -35f, 35 }, new[] { 35f, -35 }, new[] { -35f, -35 }, new[] { 150f, 110 }, new[] { -150f, -40 }, new[] { 150f, -110 }, new[] { 300f, -40 } })
 			Make("SpawnPoint", spawns.transform, p[0], 0, p[1]).AddComponent<SpawnBot>();
 		Make("_Bots", null);
 		foreach (string name in creatures.Keys.Where(n => n.StartsWith("Bot") && n != "BotMagpie").Append("FOOD1"))
 			Engine.Template(Bot(name, name == "FOOD1" ? "food" : "Animal", 0, 0, false).gameObject);
+		// SpawnBot counts these among its 16 animals; its points by the zones bring more.
 		for (int i = 0; i < 5; i++)
+			Bot("Wizard", "Wizard", 150 + 4 * i, -150, true);
+		for (int i = 0; i < 3; i++)
 		{
 			Bot("BotWolf", "Animal", 150 + 4 * i, 150, true);
 			Bot("BotBear", "Animal", -150 + 4 * i, 0, true);
-			Bot("Wizard", "Wizard", 150 + 4 * i, -150, true);
 		}
 		Bot("BotMagpie", "Animal", 300, 0, true);
 		Bot("BotFox", "Animal", 25, -25, false);

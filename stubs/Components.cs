@@ -29,12 +29,6 @@ namespace UnityEngine
 		public bool isTrigger;
 		public Vector3 size = Vector3.one;
 
-		internal bool Overlaps(Collider other)
-		{
-			Vector3 d = transform.position - other.transform.position;
-			Vector3 s = Vector3.Scale(size, transform.lossyScale) + Vector3.Scale(other.size, other.transform.lossyScale);
-			return System.Math.Abs(d.x) * 2 < System.Math.Abs(s.x) && System.Math.Abs(d.y) * 2 < System.Math.Abs(s.y) && System.Math.Abs(d.z) * 2 < System.Math.Abs(s.z);
-		}
 	}
 
 	// impulse is the vector from this body to the other one.
