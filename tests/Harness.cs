@@ -46,6 +46,8 @@ public abstract class Harness : IDisposable
 
 	protected static GameObject Find(string name) => GameObject.Find(name);
 
+	protected static T[] All<T>() where T : Component => Engine.Live().Select(g => g.GetComponent<T>()).Where(c => c != null).ToArray();
+
 	// Puts an object dz units ahead of the horse, where its front trigger is at 1.5.
 	protected void Ahead(GameObject g, float dz = 1.5f)
 	{
