@@ -24,72 +24,87 @@ public static class Commands
 	public static void Run(string line)
 	{
 		line = string.Join(" ", line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
-		string[] w = line.Split(' ');
-		string rest = line.Substring(w[0].Length).Trim();
-		bool menu = Engine.scene == "menu";
-		MenuManager mm = Object.FindObjectOfType<MenuManager>();
-		GameManager gm = GameManager.Instance;
-		PlayerController pc = PlayerController.Instance;
+		string word = line.Split(' ')[0];
+		string rest = line.Substring(word.Length).Trim();
 		try
 		{
-			switch (w[0] == "" ? "" : (menu ? "menu:" : "game:") + w[0])
+			switch (word)
 			{
-				case "menu:wait":
-				case "game:wait":
+				case "":
+					return;
+				case "wait":
 					Engine.Run(Num(rest));
 					return;
-				case "menu:show":
-				case "game:show":
-					Console.WriteLine(menu ? ShowMenu(mm) : ShowGame(gm, pc));
+				case "show":
+					Console.WriteLine(Engine.scene == "menu" ? ShowMenu() : ShowGame(GameManager.Instance, PlayerController.Instance));
 					return;
-				case "menu:inspect":
-				case "game:inspect":
+				case "inspect":
 					Console.WriteLine(Inspect(rest));
 					return;
-				case "menu:level":
-					mm.LoadLevel(int.Parse(rest));
-					break;
-				case "menu:survival":
-					mm.LoadSurvival();
-					break;
-				case "menu:reset":
-					mm.ResetPlayerData();
-					break;
-				case "menu:clear":
-					mm.Clear();
-					break;
-				case "menu:url":
-					mm.OpenGameURL(rest);
-					break;
-				case "game:joy":
-					gm.SetJoy(new Vector2(Num(w[1]), Num(w[2])));
-					break;
-				case "game:win":
-					gm.Win();
-					break;
-				case "game:breed":
-					pc.TestBreed();
-					break;
-				case "game:horse":
-					Object.FindObjectOfType<SpawnBot>().SpawnHorse();
-					break;
-				default:
-					if (menu || !buttons.Contains(line))
-					{
-						Console.WriteLine("not a command of the " + Engine.scene + " scene: " + line);
-						return;
-					}
-					if (!Click(line, gm, pc))
-						return;
-					break;
 			}
+			if (!(Engine.scene == "menu" ? Menu(word, rest) : Game(line, rest)))
+				return;
 		}
 		catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
 		{
 			Console.WriteLine("bad command: " + line);
 			return;
 		}
+		catch (Exception e)
+		{
+			Debug.Log("Exception in " + line + ": " + e);
+		}
 		Engine.Frame(0.02f);
+	}
+
+	static bool Menu(string word, string rest)
+	{
+		MenuManager mm = Object.FindObjectOfType<MenuManager>();
+		switch (word)
+		{
+			case "level":
+				mm.LoadLevel(int.Parse(rest));
+				return true;
+			case "survival":
+				mm.LoadSurvival();
+				return true;
+			case "reset":
+				mm.ResetPlayerData();
+				return true;
+			case "clear":
+				mm.Clear();
+				return true;
+			case "url":
+				mm.OpenGameURL(rest);
+				return true;
+		}
+		Console.WriteLine("not a command of the menu scene: " + word + " " + rest);
+		return false;
+	}
+
+	static bool Game(string line, string rest)
+	{
+		GameManager gm = GameManager.Instance;
+		PlayerController pc = PlayerController.Instance;
+		switch (line.Split(' ')[0])
+		{
+			case "joy":
+				gm.SetJoy(new Vector2(Num(rest.Split(' ')[0]), Num(rest.Split(' ')[1])));
+				return true;
+			case "win":
+				gm.Win();
+				return true;
+			case "breed":
+				pc.TestBreed();
+				return true;
+			case "horse":
+				Object.FindObjectOfType<SpawnBot>().SpawnHorse();
+				return true;
+		}
+		if (buttons.Contains(line))
+			return Click(line, gm, pc);
+		Console.WriteLine("not a command of the game scene: " + line);
+		return false;
 	}
 
 	static float Num(string s)
@@ -150,8 +165,9 @@ public static class Commands
 		return true;
 	}
 
-	static string ShowMenu(MenuManager mm)
+	static string ShowMenu()
 	{
+		MenuManager mm = Object.FindObjectOfType<MenuManager>();
 		return "scene menu, showing the " + (mm.lvls.activeSelf ? "level list" : "mode choice") + (mm.textLoading.activeSelf ? ", loading" : "") + "\nlevels: "
 			+ string.Join(", ", mm.level_buttons.Select((b, i) => (i + 1) + " " + b.sprite.name));
 	}
