@@ -187,7 +187,7 @@ public static class Commands
 			+ "\nXP " + gm.playerInfo.XP + " (bar " + F(gm.xpBar.fillAmount) + "), player level " + pc.counterLEVEL.text + ", gold " + gm.CurrencyText.text + ", allies " + gm.playerInfo.allyAmount + ", children " + gm.playerInfo.childAmount
 			+ "\nmission: " + pc.TEXTMISS.text + (pc.TEXTINFO.enabled && !string.IsNullOrEmpty(pc.TEXTINFO.text) ? " | " + pc.TEXTINFO.text : "")
 			+ "\nscreens: " + screens + (gm.screenWin.activeSelf ? " (won " + gm.win_gold.text + " gold)" : "")
-			+ "\neat button: " + (pc.btnFood.activeSelf ? pc.btnFood.GetComponent<Image>().sprite.name : "hidden")
+			+ "\neat button: " + (pc.btnFood.activeInHierarchy ? pc.btnFood.GetComponent<Image>().sprite.name : "hidden")
 			+ "\nhorse at " + pl.position + ", heading " + F(pl.rotation.eulerAngles.y) + ", clip " + pc.anim.clip
 			+ "\nnear: " + (near == "" ? "nothing" : near);
 	}
