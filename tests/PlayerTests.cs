@@ -49,11 +49,12 @@ public class PlayerTests : Harness
 		Assert.Equal(1f, Pc.speedFocus);
 		Assert.True(run.interactable);
 
-		Pc.waterCurrent = 4;
+		Do("joy 0.1 0");
+		Pc.energyCurrent = 9;
 		Do("wait 0.1");
 		Assert.False(run.interactable);
 		Pc.PlayerRun();
-		Assert.Equal((4, 1f), (Pc.waterCurrent, Pc.speedFocus));
+		Assert.Equal((9, 1f), (Pc.energyCurrent, Pc.speedFocus));
 	}
 
 	[Fact]
