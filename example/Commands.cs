@@ -42,7 +42,7 @@ public static class Commands
 					Console.WriteLine(Inspect(rest));
 					return;
 			}
-			if (!(Engine.scene == "menu" ? Menu(word, rest) : Game(line, rest)))
+			if (!(Engine.scene == "menu" ? Menu(word, rest) : Game(word, line, rest)))
 				return;
 		}
 		catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
@@ -82,14 +82,15 @@ public static class Commands
 		return false;
 	}
 
-	static bool Game(string line, string rest)
+	static bool Game(string word, string line, string rest)
 	{
 		GameManager gm = GameManager.Instance;
 		PlayerController pc = PlayerController.Instance;
-		switch (line.Split(' ')[0])
+		switch (word)
 		{
 			case "joy":
-				gm.SetJoy(new Vector2(Num(rest.Split(' ')[0]), Num(rest.Split(' ')[1])));
+				string[] xy = rest.Split(' ');
+				gm.SetJoy(new Vector2(Num(xy[0]), Num(xy[1])));
 				return true;
 			case "win":
 				gm.Win();
