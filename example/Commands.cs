@@ -1,6 +1,6 @@
 // The start's typed commands, in place of the touch screen and the editor. A touch or a button runs
-// what the scene wires to it, then one frame; a button works only while it is on the screen and
-// not locked.
+// what the scene wires to it, then one frame; a button works only while it is on the screen, not
+// covered and not locked.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -63,6 +63,9 @@ public static class Commands
 		switch (word)
 		{
 			case "level":
+				// Level button N, found while the level list is hidden too.
+				if (Refused(Engine.All().FirstOrDefault(g => g.name == "Level " + rest), "level " + rest, false))
+					return false;
 				mm.LoadLevel(int.Parse(rest));
 				return true;
 			case "survival":
@@ -116,11 +119,9 @@ public static class Commands
 	static bool Click(string name, GameManager gm, PlayerController pc)
 	{
 		GameObject b = GameObject.Find(name);
-		if (b == null || !b.GetComponent<Button>().interactable)
-		{
-			Console.WriteLine("the " + name + " button is not on the screen or is locked");
+		// The pause screen and the tutorial cover the game screen's controls.
+		if (Refused(b, name, b != null && b.transform.parent.name == "GameMenu" && (gm.screenPause.activeSelf || gm.totObj.gameObject.activeSelf)))
 			return false;
-		}
 		switch (name)
 		{
 			case "run":
@@ -163,6 +164,14 @@ public static class Commands
 				gm.LoadMenu(name == "menu 1" ? 1 : 0);
 				break;
 		}
+		return true;
+	}
+
+	static bool Refused(GameObject b, string name, bool covered)
+	{
+		if (b != null && b.GetComponent<Button>().interactable && !covered)
+			return false;
+		Console.WriteLine("the " + name + " button is not on the screen or is locked");
 		return true;
 	}
 

@@ -18,7 +18,7 @@ public class GameFlowTests : Harness
 		Assert.False(menu.lvls.activeSelf);
 		Assert.Equal(new[] { "opened", "locked" }, new[] { Sprite(1), Sprite(2) });
 
-		Do("level 1", "wait 0.1", "win", "menu 1", "wait 0.1");
+		Do("level 1", "wait 0.1", "win", "menu 1");
 		menu = Object.FindObjectOfType<MenuManager>();
 		Assert.Equal("menu", Engine.scene);
 		Assert.True(menu.lvls.activeSelf);
@@ -31,8 +31,9 @@ public class GameFlowTests : Harness
 	public void Menu_starts_only_unlocked_levels_and_survival_resets_and_opens_an_address()
 	{
 		Boot("LevelEnded=1", "tutor=1");
-		Do("level 3");
+		Do("level 3", "level 0", "level -3", "level 16");
 		Assert.Equal("menu", Engine.scene);
+		Assert.Equal(4, Out.Split("button is not on the screen or is locked").Length - 1);
 		Do("url http://example.com/horse");
 		Assert.Contains("OpenURL: http://example.com/horse", Out);
 		Do("level 2", "wait 0.1");
@@ -42,7 +43,7 @@ public class GameFlowTests : Harness
 		Do("menu 0");
 		Assert.Equal("the menu 0 button is not on the screen or is locked", Out.Trim().Split('\n').Last().Trim());
 		Do("pause", "menu 0", "survival", "wait 0.1");
-		Assert.Equal((0, 1), (Gm.playerInfo.LevelCurrent, Gm.playerInfo.GameMode));
+		Assert.Equal((0, 1, 1), (Gm.playerInfo.LevelCurrent, Gm.playerInfo.GameMode, Gm.playerInfo.LevelEnded));
 		Assert.Equal("SURVIVE", Pc.TEXTMISS.text);
 		Assert.False(Pc.TEXTINFO.enabled);
 		Assert.Contains("timed ads on", Out);
@@ -68,7 +69,8 @@ public class GameFlowTests : Harness
 		Assert.True(Gm.totObj.gameObject.activeSelf);
 		Assert.Equal((GameManager.GameState.Pause, 0f), (Gm.gameState, Time.timeScale));
 
-		Do("tutorial");
+		Do("run", "tutorial");
+		Assert.Equal(200, Pc.energyCurrent);
 		Assert.Equal((GameManager.GameState.Play, 1f), (Gm.gameState, Time.timeScale));
 		Assert.False(Gm.totObj.gameObject.activeSelf);
 		Assert.Contains("tutor=1", File.ReadAllLines(prefs));
@@ -112,8 +114,8 @@ public class GameFlowTests : Harness
 		Assert.Equal((GameManager.GameState.Pause, 0f), (Gm.gameState, Time.timeScale));
 		Assert.True(Gm.screenPause.activeSelf);
 		int food = Pc.foodCurrent;
-		Do("wait 10");
-		Assert.Equal(food, Pc.foodCurrent);
+		Do("run", "wait 10");
+		Assert.Equal((food, 100), (Pc.foodCurrent, Pc.energyCurrent));
 		Do("play");
 		Assert.Equal((GameManager.GameState.Play, 1f), (Gm.gameState, Time.timeScale));
 		Assert.False(Gm.screenPause.activeSelf);

@@ -98,6 +98,11 @@ public class PlayerTests : Harness
 		Pc.foodCurrent = Pc.healthCurrent = Pc.energyCurrent = Pc.waterCurrent = 50;
 		GameObject sack = Find("FOOD Sack");
 		Face(sack);
+		for (int frame = 0; frame < 50; frame++)
+		{
+			Do("wait 0.02");
+			Assert.True(Pc.btnFood.activeSelf);
+		}
 		Assert.Equal("eat", Pc.btnFood.GetComponent<Image>().sprite.name);
 		Do("eat");
 		Assert.Equal((60, 58, 53, 20), (Pc.foodCurrent, Pc.healthCurrent, Pc.energyCurrent, Gm.playerInfo.XP));
