@@ -350,11 +350,11 @@ public class BotController : Bot
                 this.transform.position -= (this.transform.forward) * runSpeed * 3 * Time.deltaTime;
         }
 
-        // Random roaming is checked every 12th frame. Range(1, 80) on ints returns 1 to 79, so
-        // only 1 and 2 can change the state and 0 never does.
+        // Random roaming is checked every 12th frame. Range(0, 80) on ints returns 0 to 79, so
+        // 0, 1 and 2 each change the state.
         if (botType != MAGPIE && (Time.frameCount % 12) == 0)
         {
-            tmp_s = UnityEngine.Random.Range(1, 80);
+            tmp_s = UnityEngine.Random.Range(0, 80);
 
             if (tmp_s == 0)
                 ChangeState(AIDLE);

@@ -72,14 +72,18 @@ public class GameManager : MonoBehaviour
 	void Awake()
 	{	
 
-		cam.layerCullDistances [18] = 1000f;
+		// The camera hands out a copy of its distances, so the changed copy is handed back.
+		float[] distances = cam.layerCullDistances;
+		distances [18] = 1000f;
+		cam.layerCullDistances = distances;
 		StaticData.Init ();
 
 		Instance = this;
 
-		LoadPlayerData ();
-
+		// Play comes first, so the tutorial's pause in LoadPlayerData stands.
 		ChangeState ("Play");
+
+		LoadPlayerData ();
 	}
 
 	public TutorialController totObj;
@@ -192,14 +196,15 @@ public class GameManager : MonoBehaviour
 	}
 
 	//Restart a Level
+	int levelWon;
 	public void LevelRestartWin()
 	{
 		if (loading)
 			return;
 		
-		// Win has already advanced LevelCurrent, so stepping back replays the level just won;
-		// level 15 was never advanced.
-		if (playerInfo.LevelCurrent != 15)
+		// Win has already advanced LevelCurrent past levelWon, so stepping back replays the level
+		// just won; level 15 was never advanced.
+		if (playerInfo.LevelCurrent != levelWon)
 			playerInfo.LevelCurrent--;
 
 		SavePlayerData ();
@@ -240,6 +245,7 @@ public class GameManager : MonoBehaviour
 		Sounder.Instance.Play ("event");
 
 		Sounder.Instance.Play ("get_goins");
+        levelWon = playerInfo.LevelCurrent;
         // 15 is the last level; winning it leaves LevelCurrent in place.
         if (playerInfo.LevelCurrent != 15)
 			playerInfo.LevelCurrent++;

@@ -8,7 +8,9 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public float[] layerCullDistances = new float[32];
+		// Like Unity's, the getter and the setter copy the distances.
+		float[] cullDistances = new float[32];
+		public float[] layerCullDistances { get => (float[])cullDistances.Clone(); set => cullDistances = (float[])value.Clone(); }
 	}
 
 	public class Rigidbody : Component

@@ -97,10 +97,12 @@ public class GameFlowTests : Harness
 	}
 
 	[Fact]
-	public void Winning_level_15_keeps_it_and_restartwin_replays_it()
+	public void Winning_level_15_keeps_it_and_restartwin_replays_the_level_won()
 	{
-		Level(15);
-		Do("win");
+		Level(14);
+		Do("win", "restartwin", "wait 0.1");
+		Assert.Equal(14, Gm.playerInfo.LevelCurrent);
+		Do("win", "next", "wait 0.1", "win");
 		Assert.Equal(15, Gm.playerInfo.LevelCurrent);
 		Do("restartwin", "wait 0.1");
 		Assert.Equal(15, Gm.playerInfo.LevelCurrent);

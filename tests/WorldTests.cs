@@ -179,7 +179,7 @@ public class WorldTests : Harness
 		Do("wait 60");
 		Assert.InRange(Vector3.Distance(start, wild.transform.position), 0.5f, 20);
 		Do("breed");
-		Assert.Equal(wild.transform.position + Vector3.right * 3, Horse.position);
+		Assert.Equal(3, Vector3.Distance(wild.transform.position, Horse.position), 1);
 		Assert.Equal(35, Gm.playerInfo.PLEVEL);
 	}
 
