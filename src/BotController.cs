@@ -76,8 +76,8 @@ public class BotController : Bot
 
     bool fly;
 
-    float ddd;
-    float dddxy;
+    float sqrDistToPlayer;
+    float sqrFlatDistToPlayer;
 
     /// <summary>
     /// When true, the distance check in Update never destroys this animal.
@@ -91,7 +91,7 @@ public class BotController : Bot
 
     PlayerController plc;
 
-    int tmp_s;
+    int roll;
 
     float timeAttack;
 
@@ -354,13 +354,13 @@ public class BotController : Bot
         // 0, 1 and 2 each change the state.
         if (botType != MAGPIE && (Time.frameCount % 12) == 0)
         {
-            tmp_s = UnityEngine.Random.Range(0, 80);
+            roll = UnityEngine.Random.Range(0, 80);
 
-            if (tmp_s == 0)
+            if (roll == 0)
                 ChangeState(AIDLE);
-            else if (tmp_s == 1)
+            else if (roll == 1)
                 ChangeState(ARUN);
-            else if (tmp_s == 2)
+            else if (roll == 2)
                 ChangeState(AWALK);
 
         }
@@ -370,17 +370,17 @@ public class BotController : Bot
         {
             if (this.gameObject.CompareTag("Animal"))
             {
-                // ddd includes height and drives the follow and attack checks; dddxy ignores
-                // height and is used only for the despawn check.
-                ddd = (trThis.position - trPlayer.position).sqrMagnitude;
+                // sqrDistToPlayer includes height and drives the follow and attack checks;
+                // sqrFlatDistToPlayer ignores height and is used only for the despawn check.
+                sqrDistToPlayer = (trThis.position - trPlayer.position).sqrMagnitude;
 
-                dddxy = (new Vector3(trThis.position.x, 0, trThis.position.z) - new Vector3(trPlayer.position.x, 0, trPlayer.position.z)).sqrMagnitude;
+                sqrFlatDistToPlayer = (new Vector3(trThis.position.x, 0, trThis.position.z) - new Vector3(trPlayer.position.x, 0, trPlayer.position.z)).sqrMagnitude;
 
-                if (dddxy > DISTTODESTROYSQR && !iNeed)
+                if (sqrFlatDistToPlayer > DISTTODESTROYSQR && !iNeed)
                     Destroy(this.gameObject);
 
 
-                if (ddd < distToFollow)
+                if (sqrDistToPlayer < distToFollow)
                 {
                     // Only chases when the height difference is under 1.6 units, so an animal on
                     // another level does not try to reach the player.
@@ -405,7 +405,7 @@ public class BotController : Bot
 
                         // Squared values, so 0.75 here means about 87% of the attack range in real
                         // distance.
-                        if (ddd < distToAttack * 0.75f)
+                        if (sqrDistToPlayer < distToAttack * 0.75f)
                             ChangeState(AATTACK);
 
 
@@ -413,10 +413,10 @@ public class BotController : Bot
                         // in the else branch.
                         if (timeAttack <=0)
                         {
-                            // tmp_s is forced to 0, so the walk branch below never runs.
-                            tmp_s = 0;
+                            // roll is forced to 0, so the walk branch below never runs.
+                            roll = 0;
 
-                            if(tmp_s ==0)
+                            if(roll ==0)
                             {
                                 // Range is measured from the head object to the player rather than
                                 // from the body centre.
@@ -471,15 +471,15 @@ public class BotController : Bot
                                     ChangeState(AATTACK);
                                 }
                             }
-                            else if(tmp_s ==1)
+                            else if(roll ==1)
                             {
-                                if (ddd < distToAttack * 2)
+                                if (sqrDistToPlayer < distToAttack * 2)
                                     ChangeState(AWALK);
                             }
 
                             // distToAttack is squared, so times 2 means about 1.41 times the
                             // attack range.
-                            if (ddd > distToAttack * 2)
+                            if (sqrDistToPlayer > distToAttack * 2)
                                 ChangeState(ARUN);
 
                             timeAttack = 1.5f;
@@ -491,7 +491,7 @@ public class BotController : Bot
 
                         // Slows to a quarter of full speed when in close, so the animal does not
                         // run through the player.
-                        if (ddd < distToAttack * 0.75f)
+                        if (sqrDistToPlayer < distToAttack * 0.75f)
                             runSpeed = speedAnimal / 4;
                         else
                             runSpeed = speedAnimal;
@@ -508,11 +508,11 @@ public class BotController : Bot
             }
             else if (this.gameObject.CompareTag("food"))
             {
-                ddd = (trThis.position - trPlayer.position).sqrMagnitude;
+                sqrDistToPlayer = (trThis.position - trPlayer.position).sqrMagnitude;
 
                 // Food objects use a separate despawn threshold of 9000 squared units, about 95
                 // units, measured in 3D.
-                if (ddd > 9000 && !iNeed)
+                if (sqrDistToPlayer > 9000 && !iNeed)
                     Destroy(this.gameObject);
 
                 runSpeed = speedAnimal;
