@@ -28,10 +28,10 @@ public class Radar : MonoBehaviour {
 		}						
 		for (int i = 0; i < plc.animals.Length; i++) {
 			if (plc.animals[i] != null && i < plc.animals.Length) {
-				Vector3 aju = plc.animals [i].transform.position - pltr.position;
+				Vector3 offset = plc.animals [i].transform.position - pltr.position;
 				// The range is sqrt(4950), about 70.4 units. Red marks aggressive bots, yellow
 				// marks passive ones, and green marks anything without BotController.
-				if(aju.sqrMagnitude < 4950f){
+				if(offset.sqrMagnitude < 4950f){
 					if (plc.animals [i].GetComponent<BotController> () != null) {
 						if (plc.animals [i].GetComponent<BotController> ().agressive) {
 							gr[i].GetComponent<Image>().color = Color.red;							
@@ -44,7 +44,7 @@ public class Radar : MonoBehaviour {
 				}
 				a = pltr.rotation.eulerAngles.y;
 				// The world x/z offset is used directly as the marker's local position.
-				gr [i].transform.localPosition = new Vector3(aju.x, aju.z, 0);
+				gr [i].transform.localPosition = new Vector3(offset.x, offset.z, 0);
 			}
 		}	
 	}
