@@ -109,7 +109,7 @@ public class GameManager : MonoBehaviour
 		CurrencyText.text = playerInfo.xpCurrency.ToString (); 
 
 		// Each player level needs 200 more XP: PLEVEL 1 with 100 XP fills 100/400 = 0.25.
-		xpBar.fillAmount = ((float)(playerInfo.XP)/(float)(200 + playerInfo.PLEVEL * 200));
+		xpBar.fillAmount = (float)playerInfo.XP / (200 + playerInfo.PLEVEL * 200);
     }
 
     //--------------------------------------------------------------------------------

@@ -616,10 +616,10 @@ public class PlayerController : MonoBehaviour {
 		}
 
 		// The bars are set before the caps below. Image.fillAmount keeps itself within 0 to 1.
-		barHealth.fillAmount = (float) healthCurrent / (float) healthMax;
-		barEnergy.fillAmount = (float) energyCurrent / (float) energyMax;
-		barFood.fillAmount = (float) foodCurrent / (float) foodMax;
-		barWater.fillAmount = (float) waterCurrent / (float) waterMax;
+		barHealth.fillAmount = (float) healthCurrent / healthMax;
+		barEnergy.fillAmount = (float) energyCurrent / energyMax;
+		barFood.fillAmount = (float) foodCurrent / foodMax;
+		barWater.fillAmount = (float) waterCurrent / waterMax;
 
 		if (healthCurrent > healthMax)
 		{
