@@ -331,7 +331,6 @@ public class GameManager : MonoBehaviour
 		// Only this method sets "tutor"; Save writes PlayerPrefs to disk at once.
 		PlayerPrefs.SetInt ("tutor", 1);
 
-		int xpID = PlayerPrefs.GetInt ("money", 0);
 		PlayerPrefs.Save ();
 	}
 

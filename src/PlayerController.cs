@@ -362,13 +362,10 @@ public class PlayerController : MonoBehaviour {
 
 	public void WINWIN()
 	{
-		gm.playerInfo.XP = GetXP ();
-
 		SoundPlay ("event");
 
 		// Find only returns active objects, so GameMenu has to be active when this runs.
 		GameObject.Find ("GameMenu").SetActive (false);
-		gm.playerInfo.XP = GetXP ();
 
 		gm.Win ();
 	}
@@ -381,43 +378,42 @@ public class PlayerController : MonoBehaviour {
 			zone_reached = true;
 		};
 
-		string missionText;
 		// Only levels 1 to 15 set a text. Any other level keeps whatever text the labels already
 		// hold.
 		if(gm.playerInfo.GameMode == 0) {
 			if (gm.playerInfo.LevelCurrent == 1) {
-				TEXTMISS.text = TEXTMISS2.text = missionText = "Eat 3 sacks of wheat";
+				TEXTMISS.text = TEXTMISS2.text = "Eat 3 sacks of wheat";
 			} else if(gm.playerInfo.LevelCurrent == 2) {
-				TEXTMISS.text = TEXTMISS2.text = missionText = "Find the magic flower at the Southern Village";
+				TEXTMISS.text = TEXTMISS2.text = "Find the magic flower at the Southern Village";
 			} else if(gm.playerInfo.LevelCurrent == 3) {
-				TEXTMISS.text = TEXTMISS2.text = missionText = "Find and eat 3 pumpkins at the Northern Village";
+				TEXTMISS.text = TEXTMISS2.text = "Find and eat 3 pumpkins at the Northern Village";
 			} else if(gm.playerInfo.LevelCurrent == 4) {
-				TEXTMISS.text = TEXTMISS2.text = missionText = "Find the wizard in the Eastern Mountains";
+				TEXTMISS.text = TEXTMISS2.text = "Find the wizard in the Eastern Mountains";
 			} else if(gm.playerInfo.LevelCurrent == 5) {
-				TEXTMISS.text = TEXTMISS2.text = missionText = "Kill 3 werewolfs";
+				TEXTMISS.text = TEXTMISS2.text = "Kill 3 werewolfs";
 			} else if(gm.playerInfo.LevelCurrent == 6) {
-				TEXTMISS.text = TEXTMISS2.text = missionText = "Find the Holy Diamond in the Nothern Mountains";
+				TEXTMISS.text = TEXTMISS2.text = "Find the Holy Diamond in the Nothern Mountains";
 			} else if(gm.playerInfo.LevelCurrent == 7) {
-				TEXTMISS.text = TEXTMISS2.text = missionText = "Kill 3 bears";
+				TEXTMISS.text = TEXTMISS2.text = "Kill 3 bears";
 			} else if(gm.playerInfo.LevelCurrent == 8) {
-				TEXTMISS.text = TEXTMISS2.text = missionText = "Find the Master Unicorn in the Southern Mountains";
+				TEXTMISS.text = TEXTMISS2.text = "Find the Master Unicorn in the Southern Mountains";
 			} else if(gm.playerInfo.LevelCurrent == 9) {
-				TEXTMISS.text = TEXTMISS2.text = missionText = "Find the holy bear in the Southern Forest";
+				TEXTMISS.text = TEXTMISS2.text = "Find the holy bear in the Southern Forest";
 			} else if(gm.playerInfo.LevelCurrent == 10) {
-				TEXTMISS.text = TEXTMISS2.text = missionText = "Kill 5 werewolfs";
+				TEXTMISS.text = TEXTMISS2.text = "Kill 5 werewolfs";
 			} else if(gm.playerInfo.LevelCurrent == 11) {
-				TEXTMISS.text = TEXTMISS2.text = missionText = "Find a magic spot in the Wilderness";
+				TEXTMISS.text = TEXTMISS2.text = "Find a magic spot in the Wilderness";
 			} else if(gm.playerInfo.LevelCurrent == 12) {
-				TEXTMISS.text = TEXTMISS2.text = missionText = "Kill 3 black wizards in any village";
+				TEXTMISS.text = TEXTMISS2.text = "Kill 3 black wizards in any village";
 			} else if(gm.playerInfo.LevelCurrent == 13) {
-				TEXTMISS.text = TEXTMISS2.text = missionText = "Kill 5 giant bears";
+				TEXTMISS.text = TEXTMISS2.text = "Kill 5 giant bears";
 			} else if(gm.playerInfo.LevelCurrent == 14) {
-				TEXTMISS.text = TEXTMISS2.text = missionText = "Kill 5 black wizards in any village";
+				TEXTMISS.text = TEXTMISS2.text = "Kill 5 black wizards in any village";
 			} else if(gm.playerInfo.LevelCurrent == 15) {
-				TEXTMISS.text = TEXTMISS2.text = missionText = "Kill the Ragnor Dragon";
+				TEXTMISS.text = TEXTMISS2.text = "Kill the Ragnor Dragon";
 			}
 		}else{
-			TEXTMISS.text = TEXTMISS2.text = missionText = "SURVIVE";
+			TEXTMISS.text = TEXTMISS2.text = "SURVIVE";
 			TEXTINFO.enabled = false;
 		}
 	}
