@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 1, 2 and 11: the menu, the game's start and its screens.
+// The menu, the game's start and its screens.
 public class GameFlowTests : Harness
 {
 	static string Sprite(int level) => Object.FindObjectOfType<MenuManager>().level_buttons[level - 1].sprite.name;

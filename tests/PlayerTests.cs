@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 3 to 9: the horse's moves, its needs and its XP.
+// The horse's moves, its needs and its XP.
 public class PlayerTests : Harness
 {
 	// Stands the horse so that g is at its front trigger.

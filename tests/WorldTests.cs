@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 10 and 12 to 18: missions, animals, spawning, allies, radar, health bars, hints and culling.
+// Missions, animals, spawning, allies, radar, health bars, hints and culling.
 public class WorldTests : Harness
 {
 	BotController Bot(string name) => Find(name).GetComponent<BotController>();
